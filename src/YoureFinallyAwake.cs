@@ -46,10 +46,12 @@ namespace YoureFinallyAwake
             videoPlayer.source = VideoSource.Url;
             videoPlayer.url = Path.Combine(ModHelper.Manifest.ModFolderPath, "YoureFinallyAwake.mp4");
             ModHelper.Console.WriteLine($"Preparing video at URL: \"{videoPlayer.url}\"", MessageType.Info);
+            var prepareFailed = false;
+            videoPlayer.errorReceived += (source, message) => prepareFailed = true;
             videoPlayer.Prepare();
-            // Play is only called once preparation finishes; polling each frame keeps the game
+            // Play is only called once preparation ends; polling each frame keeps the game
             // loop running meanwhile.
-            while (!videoPlayer.isPrepared)
+            while (!videoPlayer.isPrepared && !prepareFailed)
             {
                 yield return null;
             }

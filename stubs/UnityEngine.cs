@@ -92,7 +92,6 @@ namespace UnityEngine.Video
     public enum VideoAspectRatio { FitOutside }
     public enum VideoSource { Url }
 
-    // Stands in for the renderer: it decodes nothing; a prepared clip plays a few frames.
     public class VideoPlayer : Component
     {
         public bool playOnAwake, isPrepared, isPlaying;
@@ -102,10 +101,12 @@ namespace UnityEngine.Video
         public VideoSource source;
         public string url;
         private int framesLeft;
+        public event Action<VideoPlayer, string> errorReceived;
 
         public void Prepare()
         {
             isPrepared = File.Exists(url);
+            if (!isPrepared) errorReceived?.Invoke(this, url);
         }
 
         public void Play()
